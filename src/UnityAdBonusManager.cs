@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BonusManager.
+/// </summary>
+public class UnityAdBonusManager : BonusManager {
+
+}
