@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ManagerHelper;
 
 public class FeatureUnlockManager : MonoBehaviour
 {
@@ -35,7 +34,7 @@ public class FeatureUnlockManager : MonoBehaviour
         {
             EnableFeatureButton(missionButton);
 
-            DailyMissionManager.EnableNotificationObj();
+            ManagerHelper.DailyMissionManager.EnableNotificationObj();
         }
     }
 

@@ -106,39 +106,39 @@ public class RankManager : MonoBehaviour {
     /// </summary>
     private void GiveRankAchievement(int i) {
         if (i == 2) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_tap_tap_tap);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_silver_ii);
         } else if (i == 3) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_professional_tapper);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_silver_iii);
         } else if (i == 4) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_i__m_the_greatest);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_silver_iv);
         } else if (i == 5) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_agent_builder);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_silver_elite);
         } else if (i == 6) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_trust_builder);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_silver_elite_master);
         } else if (i == 7) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_influencer);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_gold_nova_i);
         } else if (i == 8) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_professional_influencer);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_gold_nova_ii);
         } else if (i == 9) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_personal_discount);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_gold_nova_iii);
         } else if (i == 10) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_loyal_customer___ranking_up);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_gold_nova_master);
         } else if (i == 11) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_associate);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_master_guardian_i);
         } else if (i == 12) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_senior_associate);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_master_guardian_ii);
         } else if (i == 13) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_manager);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_master_guardian_elite);
         } else if (i == 14) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_project_manager);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_distinguished_master_guardian);
         } else if (i == 15) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_lead);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_legendary_eagle);
         } else if (i == 16) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_senior_lead);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_legendary_eagle_master);
         } else if (i == 17) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_executive);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_supreme_master_first_class);
         } else if (i == 18) {
-            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_advance_to_chief);
+            PlayServicesManager.instance.UnlockAchievement(GPGSIds.achievement_the_global_elite);
         }
     }
 
