@@ -49,6 +49,6 @@ public class FlappyEndPopup : MonoBehaviour
 
     public void OpenLeaderboard()
     {
-        PlayServicesManager.instance.OpenSpecificLeaderboard("YOUR_FLAPPY_LEADERBOARD_ID");
+        PlayServicesManager.instance.OpenSpecificLeaderboard(GameSettings.leaderboardFlappyId);
     }
 }

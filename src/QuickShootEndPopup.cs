@@ -49,6 +49,6 @@ public class QuickShootEndPopup : MonoBehaviour
 
     public void OpenLeaderboard()
     {
-        PlayServicesManager.instance.OpenSpecificLeaderboard("YOUR_QUICK_SHOOT_LEADERBOARD_ID");
+        PlayServicesManager.instance.OpenSpecificLeaderboard(GameSettings.leaderboardQuickShootId);
     }
 }

@@ -51,10 +51,10 @@ namespace AppodealAds.Unity.Api
         public static void initialize(string appKey, int adTypes, bool hasConsent)
         {
             loaded |= adTypes;
-            Console.WriteLine("[ads] initialized " + Describe(adTypes) + " (consent " + (hasConsent ? "given" : "not given")
-                + (UserSettings.gender.HasValue ? ", user " + UserSettings.age + " " + UserSettings.gender.Value : "")
-                + (locationCheck ? "" : ", no location check") + (storageCheck ? "" : ", no storage check")
-                + (muteIfCallsMuted ? ", videos muted when calls are" : "") + ")");
+            Console.WriteLine("[ads] initialized " + Describe(adTypes) + " (consent " + (hasConsent ? "yes" : "no")
+                + (UserSettings.gender.HasValue ? ", age " + UserSettings.age + ", " + UserSettings.gender.Value : "")
+                + (locationCheck ? "" : ", location check off") + (storageCheck ? "" : ", storage check off")
+                + (muteIfCallsMuted ? ", muted during calls" : "") + ")");
             if ((adTypes & REWARDED_VIDEO) != 0 && rewardedListener != null) {
                 rewardedListener.onRewardedVideoLoaded(false);
             }

@@ -78,6 +78,7 @@ namespace UnityEngine
         {
             int w = Screen.width * Math.Max(1, superSize), h = Screen.height * Math.Max(1, superSize);
             string path = Path.Combine(Application.persistentDataPath, filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             MemoryStream raw = new MemoryStream();
             byte[] row = new byte[1 + w * 3];
             for (int i = 1; i < row.Length; i++) {

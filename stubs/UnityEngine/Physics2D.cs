@@ -106,7 +106,9 @@ namespace UnityEngine
                         Send(a, "OnTriggerEnter2D", b);
                         Send(b, "OnTriggerEnter2D", a);
                     } else if (ra != null && !ra.isKinematic && ra.simulated || rb != null && !rb.isKinematic && rb.simulated) {
-                        Vector2 point = (pa + pb) / 2;
+                        float left = System.Math.Max(pa.x - ha.x, pb.x - hb.x), right = System.Math.Min(pa.x + ha.x, pb.x + hb.x);
+                        float bottom = System.Math.Max(pa.y - ha.y, pb.y - hb.y), top = System.Math.Min(pa.y + ha.y, pb.y + hb.y);
+                        Vector2 point = new Vector2((left + right) / 2, (bottom + top) / 2);
                         Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, contacts = new[] { new ContactPoint2D { point = point } } });
                         Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, contacts = new[] { new ContactPoint2D { point = point } } });
                     }
