@@ -26,7 +26,7 @@ public static class FlappyScene
 
         // Scrolls at half the obstacles' speed and jumps back once its left half has passed.
         GameObject background = B.Go("Background", game, typeof(Image), typeof(Rigidbody2D));
-        background.GetComponent<Image>().sprite = Assets.Sprite("flappyBackground");
+        background.GetComponent<Image>().sprite = Placeholders.Sprite("flappyBackground");
         background.GetComponent<Rigidbody2D>().isKinematic = true;
         background.AddComponent<FlappyBackgroundScroller>().scrollSpeed = 1;
         background.AddComponent<BackgroundRepeater>();
@@ -37,7 +37,7 @@ public static class FlappyScene
         obstacles.transform.localPosition = new Vector3(0, 750, 0);
 
         GameObject character = B.Go("Character", game, typeof(Image));
-        character.GetComponent<Image>().sprite = Assets.Sprite("grenade");
+        character.GetComponent<Image>().sprite = Placeholders.Sprite("grenade");
         character.transform.localPosition = new Vector3(300, 960, 0);
         ((RectTransform)character.transform).sizeDelta = new Vector2(80, 80);
         Rigidbody2D body = character.AddComponent<Rigidbody2D>();
@@ -51,7 +51,7 @@ public static class FlappyScene
         character.AddComponent<FlappyCharacter>();
 
         GameObject ground = B.Go("Ground", game, typeof(Image));
-        ground.GetComponent<Image>().sprite = Assets.Sprite("flappyGround");
+        ground.GetComponent<Image>().sprite = Placeholders.Sprite("flappyGround");
         ground.transform.localPosition = new Vector3(540, 50, 0);
         ((RectTransform)ground.transform).sizeDelta = new Vector2(1400, 100);
         ground.AddComponent<BoxCollider2D>().size = new Vector2(1400, 100);
@@ -92,7 +92,7 @@ public static class FlappyScene
     static void Pipe(string name, Transform parent, float y)
     {
         GameObject pipe = B.Go(name, parent, typeof(Image));
-        pipe.GetComponent<Image>().sprite = Assets.Sprite("pipe");
+        pipe.GetComponent<Image>().sprite = Placeholders.Sprite("pipe");
         pipe.transform.localPosition = new Vector3(0, y, 0);
         ((RectTransform)pipe.transform).sizeDelta = new Vector2(PipeWidth, PipeLength);
         pipe.AddComponent<BoxCollider2D>().size = new Vector2(PipeWidth, PipeLength);

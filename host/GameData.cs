@@ -41,7 +41,7 @@ public static class GameData
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            return reader.TokenType == JsonToken.Null ? null : Assets.Sprite((string)reader.Value);
+            return reader.TokenType == JsonToken.Null ? null : Placeholders.Sprite((string)reader.Value);
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)

@@ -119,7 +119,11 @@ public class HostSession
     {
         for (int i = 0; i < count && !Quit; i++) {
             GameObject go = path == null ? null : GameObject.Find(path);
-            Component target = go == null ? null : (Component)go.GetComponent<Button>() ?? go.GetComponent<Toggle>();
+            // As Unity's event system does, the click goes to the nearest Button or Toggle at or above the object.
+            Component target = null;
+            for (Transform t = go == null ? null : go.transform; t != null && target == null; t = t.parent) {
+                target = (Component)t.GetComponent<Button>() ?? t.GetComponent<Toggle>();
+            }
             string why;
             if (go == null) {
                 why = "no active object there";

@@ -1,13 +1,10 @@
+// Stands in for the Unity editor's prefabs of the main scene's popups (upgrades, bonus, shop, settings,
+// achievements, rate, gun skins, quit, missions, practice, GDPR), the in-game banner and the
+// feature-unlock hint, with the cards they instantiate; Build assigns them to UIManager's fields.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 
-/// <summary>
-/// The main scene's popup prefabs as the Unity editor holds them (upgrades, bonus, shop, settings,
-/// achievements, rate, gun skins, quit, missions, practice, GDPR), the in-game banner and the
-/// feature-unlock hint, with the cards they instantiate; assigned to UIManager's fields.
-/// </summary>
 public static partial class MainPopups
 {
     static Material passiveMaterial;
@@ -34,7 +31,7 @@ public static partial class MainPopups
     static GameObject Popup(string name, Type script, string title)
     {
         GameObject root = B.Prefab(name, typeof(Image), typeof(BasePopup), script);
-        root.GetComponent<Image>().sprite = Assets.Sprite("popupBg");
+        root.GetComponent<Image>().sprite = Placeholders.Sprite("popupBg");
         B.Tmp("Title", root.transform, title);
         return root;
     }
@@ -68,7 +65,7 @@ public static partial class MainPopups
     static GameObject Bar(string name, Transform parent)
     {
         GameObject bar = B.Go(name, parent, typeof(Slider), typeof(TaskProgressBar));
-        B.Img("Fill", bar.transform, Assets.Sprite("progressFill"));
+        B.Img("Fill", bar.transform, Placeholders.Sprite("progressFill"));
         B.Tmp("Text", bar.transform, "0 / 0");
         return bar;
     }
@@ -182,7 +179,7 @@ public static partial class MainPopups
     static GameObject Notification()
     {
         GameObject root = B.Prefab("IngameNotification", typeof(Image), typeof(Animator), typeof(IngameNotificationScript));
-        root.GetComponent<Image>().sprite = Assets.Sprite("notificationBg");
+        root.GetComponent<Image>().sprite = Placeholders.Sprite("notificationBg");
         Animator animator = root.GetComponent<Animator>();
         // Played at speed 0.2 (set in Awake): the banner stays 5 seconds.
         animator.AddClip("Show", 1f, "OnAnimationComplete");
@@ -201,8 +198,8 @@ public static partial class MainPopups
         GameObject root = B.Prefab("FeatureUnlockTutorial", typeof(FeatureUnlockTutorial));
         FeatureUnlockTutorial script = root.GetComponent<FeatureUnlockTutorial>();
         Button mask = B.Btn("Mask", root.transform, script, "OnClick");
-        B.Img("Panel", mask.transform, Assets.Sprite("darkPanel"));
-        B.Img("Arrow", root.transform, Assets.Sprite("arrow"));
+        B.Img("Panel", mask.transform, Placeholders.Sprite("darkPanel"));
+        B.Img("Arrow", root.transform, Placeholders.Sprite("arrow"));
         B.Text("Text", root.transform);
         return root;
     }

@@ -1,11 +1,8 @@
+// Stands in for the Unity editor's prefabs of the main scene's list popups (upgrades, shop,
+// achievements, gun skins, missions), each with the card prefab its script fills a grid with.
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 
-/// <summary>
-/// The main scene's list popups as the Unity editor holds them (upgrades, shop, achievements, gun
-/// skins, missions), each with the card prefab its script fills a grid with.
-/// </summary>
 public static partial class MainPopups
 {
     static GameObject UpgradePopup()
@@ -62,9 +59,9 @@ public static partial class MainPopups
         GameObject root = Popup("AchievementPopup", typeof(AchievementPopup), "Achievements");
         AchievementPopup popup = root.GetComponent<AchievementPopup>();
         popup.passiveMaterial = passiveMaterial;
-        popup.achievementCompletedSprite = Assets.Sprite("achievementCompleted");
-        popup.achievementTabSprite = Assets.Sprite("tab");
-        popup.achievementTabSelectedSprite = Assets.Sprite("tabSelected");
+        popup.achievementCompletedSprite = Placeholders.Sprite("achievementCompleted");
+        popup.achievementTabSprite = Placeholders.Sprite("tab");
+        popup.achievementTabSelectedSprite = Placeholders.Sprite("tabSelected");
         popup.progressText = B.Tmp("Progress", root.transform, "0/0");
 
         Transform tabs = B.Go("Buttons", root.transform).transform;
@@ -85,7 +82,7 @@ public static partial class MainPopups
         Close(root);
 
         GameObject card = B.Prefab("AchievementUI", typeof(Image), typeof(AchievementUI));
-        card.GetComponent<Image>().sprite = Assets.Sprite("achievementAvailable");
+        card.GetComponent<Image>().sprite = Placeholders.Sprite("achievementAvailable");
         AchievementUI ui = card.GetComponent<AchievementUI>();
         B.Set(ui, "icon", B.Img("Icon", card.transform));
         B.Set(ui, "title", B.Tmp("Title", card.transform));
@@ -102,11 +99,11 @@ public static partial class MainPopups
     {
         GameObject root = Popup("GunUnlockPopup", typeof(GunUnlockPopup), "Skins");
         GunUnlockPopup popup = root.GetComponent<GunUnlockPopup>();
-        popup.gunUnlockedUISprite = Assets.Sprite("gunUnlocked");
-        popup.gunLockedUISprite = Assets.Sprite("gunLocked");
-        popup.gunSelectedUISprite = Assets.Sprite("gunSelected");
-        popup.gunTabSprite = Assets.Sprite("tab");
-        popup.gunTabSelectedSprite = Assets.Sprite("tabSelected");
+        popup.gunUnlockedUISprite = Placeholders.Sprite("gunUnlocked");
+        popup.gunLockedUISprite = Placeholders.Sprite("gunLocked");
+        popup.gunSelectedUISprite = Placeholders.Sprite("gunSelected");
+        popup.gunTabSprite = Placeholders.Sprite("tab");
+        popup.gunTabSelectedSprite = Placeholders.Sprite("tabSelected");
 
         // One tab per gun type ("Tabs/Pistol" ...), each with its badge for newly unlocked guns.
         Transform tabs = B.Go("Tabs", root.transform).transform;
@@ -114,7 +111,7 @@ public static partial class MainPopups
             Button tab = Btn(type, tabs, popup, "OnTypeButtonClick", type, type);
             tab.GetComponent<Image>().sprite = popup.gunTabSprite;
             B.Set(popup, type.ToLower() + "Btn", tab.gameObject);
-            GameObject badge = B.Off(B.Img("Notif", tab.transform, Assets.Sprite("notif")).gameObject);
+            GameObject badge = B.Off(B.Img("Notif", tab.transform, Placeholders.Sprite("notif")).gameObject);
             B.Set(popup, type.ToLower() + "Notif", badge);
         }
         B.Set(popup, "gunGrid", Grid(root.transform, "ScrollView", 280, 320, 20));
@@ -124,9 +121,9 @@ public static partial class MainPopups
         GameObject card = B.Prefab("GunUnlockUI", typeof(Image), typeof(Button));
         B.Tmp("Title", card.transform);
         B.Img("Img", card.transform);
-        B.Tmp("Text", B.Img("Multiplier", card.transform, Assets.Sprite("multiplierBg")).transform, "x1");
-        B.Tmp("Text", B.Img("BtnEquip", card.transform, Assets.Sprite("equip")).transform, "Equip");
-        B.Tmp("Text", B.Off(B.Img("ActiveStatus", card.transform, Assets.Sprite("equipped")).gameObject).transform, "Equipped");
+        B.Tmp("Text", B.Img("Multiplier", card.transform, Placeholders.Sprite("multiplierBg")).transform, "x1");
+        B.Tmp("Text", B.Img("BtnEquip", card.transform, Placeholders.Sprite("equip")).transform, "Equip");
+        B.Tmp("Text", B.Off(B.Img("ActiveStatus", card.transform, Placeholders.Sprite("equipped")).gameObject).transform, "Equipped");
         GameObject progress = B.Off(Bar("Progress", card.transform));
         B.Img("CaseImg", progress.transform);
         popup.gunUnlockUI = card;
@@ -137,19 +134,19 @@ public static partial class MainPopups
     {
         GameObject root = Popup("MissionPopup", typeof(MissionPopup), "Daily Missions");
         MissionPopup popup = root.GetComponent<MissionPopup>();
-        popup.missionCompletedSprite = Assets.Sprite("missionCompleted");
+        popup.missionCompletedSprite = Placeholders.Sprite("missionCompleted");
         B.Tmp("Timer", root.transform);
         Grid(root.transform, "ScrollView", 900, 150, 10);
         Close(root);
 
         GameObject card = B.Prefab("MissionUI", typeof(Image));
-        card.GetComponent<Image>().sprite = Assets.Sprite("missionAvailable");
+        card.GetComponent<Image>().sprite = Placeholders.Sprite("missionAvailable");
         B.Img("Img", card.transform);
         B.Tmp("Title", card.transform);
         B.Tmp("Desc", card.transform);
         Bar("Progress", card.transform);
         B.Off(Btn("BtnReward", card.transform, null, null, "Claim").gameObject);
-        B.Tmp("Text", B.Off(B.Img("Completed", card.transform, Assets.Sprite("tick")).gameObject).transform, "Completed");
+        B.Tmp("Text", B.Off(B.Img("Completed", card.transform, Placeholders.Sprite("tick")).gameObject).transform, "Completed");
         popup.missionUI = card;
         return root;
     }

@@ -45,23 +45,23 @@ public static partial class MainScene
         Transform main = mainUI.transform;
 
         // Sibling order matters: CaseManager puts a new case at index 4, behind the gun.
-        B.Img("Background", main, Assets.Sprite("background"));
+        B.Img("Background", main, Placeholders.Sprite("background"));
         Size(B.Btn("TapArea", main, tap, "OnScreenTap").gameObject, 1080, 1920);
 
         Transform top = At(B.Go("TopUI", main), 0, 760);
         Transform spTotal = At(B.Go("SkillPointTotalUI", top), -270, 80);
-        B.Img("Icon", spTotal, Assets.Sprite("star"));
+        B.Img("Icon", spTotal, Placeholders.Sprite("star"));
         TextMeshProUGUI skillTotal = B.Tmp("SkillTotalText", spTotal, "0");
         TextMeshProUGUI skillSecond = B.Tmp("SkillPerSecondText", spTotal, "+0 per second");
         Transform cashTotalUI = At(B.Go("CashTotalUI", top), 270, 80);
-        B.Img("Icon", cashTotalUI, Assets.Sprite("cash"));
+        B.Img("Icon", cashTotalUI, Placeholders.Sprite("cash"));
         TextMeshProUGUI cashTotal = B.Tmp("CashTotalText", cashTotalUI, "0");
         TextMeshProUGUI cashSecond = B.Tmp("CashPerSecondText", cashTotalUI, "+0 per second");
         Transform rankUI = At(B.Go("RankUI", top), 0, -80);
-        Image rankImg = B.Img("RankImg", rankUI, Assets.Sprite("rank1"));
+        Image rankImg = B.Img("RankImg", rankUI, Placeholders.Sprite("rank1"));
         GameObject rankBar = B.Go("RankProgressBar", rankUI, typeof(RankProgressBar));
         At(rankBar, 0, -90);
-        B.Img("progressBar", rankBar.transform, Assets.Sprite("progressFill"));
+        B.Img("progressBar", rankBar.transform, Placeholders.Sprite("progressFill"));
         rankBar.GetComponent<RankProgressBar>().progressText = B.Tmp("ProgressText", rankBar.transform, "0.00% to next rank");
 
         GameObject area = B.Go("CaseArea", main);
@@ -92,7 +92,7 @@ public static partial class MainScene
         // BonusManager takes the first TextMeshProUGUI under AdButton for the bonus countdown.
         B.Tmp("RemainingTimeText", adButton.transform, "BONUS");
         B.Tmp("multiplierTxt", adButton.transform, "x2");
-        B.Text("Label", B.Img("BonusNotif", adButton.transform, Assets.Sprite("notif")).transform, "!");
+        B.Text("Label", B.Img("BonusNotif", adButton.transform, Placeholders.Sprite("notif")).transform, "!");
         Button settings = Labelled(B.Btn("SettingsButton", left.transform, ui, "OpenSettingsPopup"), "Settings", -60);
         Button leaderboard = Labelled(B.Btn("LeaderboardButton", left.transform, ui, "OpenLeaderboards"), "Leaderboards", 60);
         leaderboard.gameObject.AddComponent<LeaderboardButtonScript>();
@@ -115,7 +115,7 @@ public static partial class MainScene
         Size(tutorial, 1080, 1920);
         tutorial.GetComponent<Button>().onClick.AddPersistentListener(tutorial.GetComponent<PanelMask>(), "OnClick");
         B.Text("Text", tutorial.transform, "Tap the screen or the gun to earn Skill Points!");
-        B.Img("TapIcon", tutorial.transform, Assets.Sprite("tap")).gameObject.AddComponent<TapAnimation>();
+        B.Img("TapIcon", tutorial.transform, Placeholders.Sprite("tap")).gameObject.AddComponent<TapAnimation>();
 
         IAPManager iap = B.Go("IAPManager", null, typeof(IAPManager)).GetComponent<IAPManager>();
         iap.shopButton = shop.gameObject;
@@ -138,7 +138,7 @@ public static partial class MainScene
         ui.rightMenu = right;
         ui.taskMenu = taskMenu;
         ui.mainUI = main;
-        ui.uiAtlas = Assets.Atlas;
+        ui.uiAtlas = Placeholders.Atlas;
 
         ScoreManager score = managers.GetComponent<ScoreManager>();
         score.offlineNotifier = OfflineNotifierPrefab();
@@ -200,7 +200,7 @@ public static partial class MainScene
         tap.mainUI = main;
         tap.SPAnim = TapAnimPrefab();
         tap.decalPrefab = DecalPrefab();
-        tap.decals = new[] { Assets.Sprite("decal1"), Assets.Sprite("decal2"), Assets.Sprite("decal3") };
+        tap.decals = new[] { Placeholders.Sprite("decal1"), Placeholders.Sprite("decal2"), Placeholders.Sprite("decal3") };
         tap.notifObj = gunNotif;
         tap.guns = GameData.Load<Gun>("guns.json");
 
@@ -217,18 +217,18 @@ public static partial class MainScene
     {
         SoundManager sound = B.Go("SoundManager", null, typeof(SoundManager)).GetComponent<SoundManager>();
         sound.soundSystem = B.Go("SoundSystem", sound.transform, typeof(AudioSource), typeof(AudioSource));
-        sound.music = Assets.Clip("music");
-        sound.tapSound = Assets.Clip("tap");
-        sound.criticalTapSound = Assets.Clip("criticalTap");
-        sound.popupOpenSound = Assets.Clip("popupOpen");
-        sound.caseCollectSound = Assets.Clip("caseCollect");
-        sound.taskCompleteSound = Assets.Clip("taskComplete");
-        sound.taskStartedSound = Assets.Clip("taskStarted");
-        sound.upgradePurchasedSound = Assets.Clip("upgradePurchased");
-        sound.flappyTapSound = Assets.Clip("flappyTap");
-        sound.flappyNadeSound = Assets.Clip("flappyNade");
-        sound.reflexCorrectSound = Assets.Clip("reflexCorrect");
-        sound.reflexWrongSound = Assets.Clip("reflexWrong");
+        sound.music = Placeholders.Clip("music");
+        sound.tapSound = Placeholders.Clip("tap");
+        sound.criticalTapSound = Placeholders.Clip("criticalTap");
+        sound.popupOpenSound = Placeholders.Clip("popupOpen");
+        sound.caseCollectSound = Placeholders.Clip("caseCollect");
+        sound.taskCompleteSound = Placeholders.Clip("taskComplete");
+        sound.taskStartedSound = Placeholders.Clip("taskStarted");
+        sound.upgradePurchasedSound = Placeholders.Clip("upgradePurchased");
+        sound.flappyTapSound = Placeholders.Clip("flappyTap");
+        sound.flappyNadeSound = Placeholders.Clip("flappyNade");
+        sound.reflexCorrectSound = Placeholders.Clip("reflexCorrect");
+        sound.reflexWrongSound = Placeholders.Clip("reflexWrong");
     }
 
     /// <summary>A side or task menu: its Animator has the Show and Hide states UIManager plays.</summary>
@@ -246,7 +246,7 @@ public static partial class MainScene
     /// <summary>A notification badge with its count text.</summary>
     static GameObject Badge(string name, Transform button, string textName, string text)
     {
-        GameObject badge = B.Img(name, button, Assets.Sprite("notif")).gameObject;
+        GameObject badge = B.Img(name, button, Placeholders.Sprite("notif")).gameObject;
         At(badge, 50, 50);
         B.Tmp(textName, badge.transform, text);
         return badge;

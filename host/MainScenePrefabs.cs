@@ -14,7 +14,7 @@ public static partial class MainScene
         // Played at speed 0.3 (RankUpPanel.SetData): about five seconds on screen.
         animator.AddClip("RankUp", 1.5f, "DestroyObject");
         animator.defaultState = "RankUp";
-        B.Img("Shine", panel.transform, Assets.Sprite("shine")).gameObject.AddComponent<ShineRotator>();
+        B.Img("Shine", panel.transform, Placeholders.Sprite("shine")).gameObject.AddComponent<ShineRotator>();
         B.Tmp("Title", panel.transform, "RANK UP!");
         B.Img("RankImg", panel.transform);
         B.Tmp("RankText", panel.transform);
@@ -60,7 +60,7 @@ public static partial class MainScene
     static GameObject CashFlyerPrefab()
     {
         GameObject flyer = B.Prefab("CashAnim", typeof(Image), typeof(DestroyScript));
-        flyer.GetComponent<Image>().sprite = Assets.Sprite("cash");
+        flyer.GetComponent<Image>().sprite = Placeholders.Sprite("cash");
         B.Text("CTText", flyer.transform);
         return flyer;
     }
@@ -69,7 +69,7 @@ public static partial class MainScene
     static GameObject SkillFlyerPrefab()
     {
         GameObject flyer = B.Prefab("SPAnim", typeof(Image), typeof(DestroyScript));
-        flyer.GetComponent<Image>().sprite = Assets.Sprite("star");
+        flyer.GetComponent<Image>().sprite = Placeholders.Sprite("star");
         B.Text("SPTText", flyer.transform);
         return flyer;
     }
@@ -81,16 +81,16 @@ public static partial class MainScene
         Transform idle = B.Go("ButtonState", panel.transform).transform;
         B.Tmp("Title", idle);
         Transform rewards = B.Go("Rewards", idle).transform;
-        B.Img("SPIcon", rewards, Assets.Sprite("star"));
+        B.Img("SPIcon", rewards, Placeholders.Sprite("star"));
         B.Tmp("SPText", rewards);
-        B.Img("CashIcon", rewards, Assets.Sprite("cash"));
+        B.Img("CashIcon", rewards, Placeholders.Sprite("cash"));
         B.Tmp("CashText", rewards);
         B.Tmp("TimeText", B.Go("Time", idle).transform);
         B.Text("Label", B.Btn("StartButton", idle).transform, "START");
 
         Transform running = B.Off(B.Go("RunningState", panel.transform)).transform;
         GameObject bar = B.Go("ProgressBar", running, typeof(Slider), typeof(TaskProgressBar));
-        B.Img("Fill", bar.transform, Assets.Sprite("progressFill"));
+        B.Img("Fill", bar.transform, Placeholders.Sprite("progressFill"));
         B.Tmp("TimeCounter", running);
         return panel;
     }

@@ -9,15 +9,15 @@ public static class PreloaderScene
     {
         GameObject ui = B.Go("PreloaderUI");
         ui.transform.position = new Vector3(540, 960, 0);
-        B.Img("Background", ui.transform, Assets.Sprite("background"));
-        B.Img("Logo", ui.transform, Assets.Sprite("logo")).transform.localPosition = new Vector3(0, 300, 0);
+        B.Img("Background", ui.transform, Placeholders.Sprite("background"));
+        B.Img("Logo", ui.transform, Placeholders.Sprite("logo")).transform.localPosition = new Vector3(0, 300, 0);
 
         Text loading = B.Text("LoadingText", ui.transform, "Loading");
         loading.transform.localPosition = new Vector3(0, -200, 0);
 
         GameObject bar = B.Go("ProgressBar", ui.transform, typeof(Slider), typeof(TaskProgressBar));
         bar.transform.localPosition = new Vector3(0, -300, 0);
-        B.Img("Fill", bar.transform, Assets.Sprite("progressFill"));
+        B.Img("Fill", bar.transform, Placeholders.Sprite("progressFill"));
 
         Text progress = B.Text("ProgressText", ui.transform, "%0");
         progress.transform.localPosition = new Vector3(0, -380, 0);

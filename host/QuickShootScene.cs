@@ -36,7 +36,7 @@ public static class QuickShootScene
     static GameObject Target()
     {
         GameObject target = B.Prefab("Target", typeof(Image));
-        target.GetComponent<Image>().sprite = Assets.Sprite("quickShootTarget");
+        target.GetComponent<Image>().sprite = Placeholders.Sprite("quickShootTarget");
         ((RectTransform)target.transform).sizeDelta = new Vector2(200, 200);
         Button button = target.AddComponent<Button>();
         button.onClick.AddPersistentListener(target.AddComponent<QuickShootTarget>(), "OnClick");

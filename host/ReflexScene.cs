@@ -18,7 +18,7 @@ public static class ReflexScene
         control.livesText = MiniGame.Text("LivesText", canvas, 300, 800, "LIVES LEFT: 5");
         control.messageText = MiniGame.Text("MessageText", canvas, 0, 500);
         Button target = B.Btn("Target", canvas, control, "OnTargetTap");
-        target.GetComponent<Image>().sprite = Assets.Sprite("reflexTarget");
+        target.GetComponent<Image>().sprite = Placeholders.Sprite("reflexTarget");
         target.GetComponent<Image>().color = new Color(.5f, 0, 0, 1);
         target.transform.localPosition = new Vector3(0, -100, 0);
         ((RectTransform)target.transform).sizeDelta = new Vector2(500, 500);

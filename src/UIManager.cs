@@ -276,10 +276,8 @@ public class UIManager : MonoBehaviour {
     public void OnBackButtonPressed() {
 
         if (activePopup != null) {
-            // Closed here by hand, so the menus come back and the queue advances without waiting
-            // for the popup's own destroy event.
+            // The popup's own destroy event (BasePopup) brings the menus back and advances the queue.
             Destroy(activePopup);
-            OnPopupClose();
         } else {
             OnPopupShow(quitPopup);
         }

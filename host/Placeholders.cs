@@ -6,7 +6,7 @@ using UnityEngine.U2D;
 /// The project's art and sound as the editor would hold them: named blank placeholders (there is
 /// no art), one of each name, and the UI atlas with every sprite name the code asks for.
 /// </summary>
-public static class Assets
+public static class Placeholders
 {
     static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
     static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
