@@ -19,7 +19,7 @@ public static class GameData
 
     public static List<T> Load<T>(string fileName) where T : ScriptableObject
     {
-        string folder = Path.GetDirectoryName(typeof(GameData).Assembly.Location);
+        string folder = AppDomain.CurrentDomain.BaseDirectory;
         JArray items = JArray.Parse(File.ReadAllText(Path.Combine(Path.Combine(folder, "Data"), fileName)));
         List<T> list = new List<T>();
         foreach (JToken item in items) {
