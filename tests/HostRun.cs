@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// A game started through the host as a player starts it, in its own data folder, with what it
@@ -49,5 +51,45 @@ public class HostRun : IDisposable
     {
         Console.SetOut(console);
         EngineHost.Reset();
+    }
+}
+
+/// <summary>
+/// What the main-scene tests share: each starts the game through the host, fails on any exception
+/// the engine logs, and may seed saves before the start.
+/// </summary>
+public abstract class HostTest : IDisposable
+{
+    protected const string Left = "MainUI/BottomUI/LeftMenu/", Right = "MainUI/BottomUI/RightMenu/";
+    readonly StringWriter errors = new StringWriter();
+    readonly TextWriter stderr = Console.Error;
+
+    protected HostTest()
+    {
+        Console.SetError(errors);
+    }
+
+    public void Dispose()
+    {
+        Console.SetError(stderr);
+        EngineHost.Reset();
+        Assert.DoesNotContain("Exception", errors.ToString());
+    }
+
+    /// <summary>A new data folder holding a score save written secondsAway ago.</summary>
+    protected static string Seed(double skill, double cash = 0, double secondsAway = 0, float bonusLeft = 0)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "host-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Application.persistentDataPath = dir;
+        CounterSerializer.SaveScoreData(skill, cash, Utility.GetCurrentTimestamp() - secondsAway, bonusLeft);
+        return dir;
+    }
+
+    /// <summary>The popups open on the main screen, by prefab name.</summary>
+    protected static string[] Popups(HostRun run)
+    {
+        return run.Show("MainUI").Split('\n').Where(l => l.StartsWith("  ") && l[2] != ' ' && l.Contains("Popup(Clone)"))
+            .Select(l => l.Trim().Split(' ')[0].Replace("(Clone)", "")).ToArray();
     }
 }

@@ -5,46 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// What the main-scene tests share: each starts the game through the host, fails on any exception
-/// the engine logs, and may seed saves before the start.
-/// </summary>
-public abstract class HostTest : IDisposable
-{
-    protected const string Left = "MainUI/BottomUI/LeftMenu/", Right = "MainUI/BottomUI/RightMenu/";
-    readonly StringWriter errors = new StringWriter();
-    readonly TextWriter stderr = Console.Error;
-
-    protected HostTest()
-    {
-        Console.SetError(errors);
-    }
-
-    public void Dispose()
-    {
-        Console.SetError(stderr);
-        EngineHost.Reset();
-        Assert.DoesNotContain("Exception", errors.ToString());
-    }
-
-    /// <summary>A new data folder holding a score save written secondsAway ago.</summary>
-    protected static string Seed(double skill, double cash = 0, double secondsAway = 0, float bonusLeft = 0)
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "host-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Application.persistentDataPath = dir;
-        CounterSerializer.SaveScoreData(skill, cash, Utility.GetCurrentTimestamp() - secondsAway, bonusLeft);
-        return dir;
-    }
-
-    /// <summary>The popups open on the main screen, by prefab name.</summary>
-    protected static string[] Popups(HostRun run)
-    {
-        return run.Show("MainUI").Split('\n').Where(l => l.StartsWith("  ") && l[2] != ' ' && l.Contains("Popup(Clone)"))
-            .Select(l => l.Trim().Split(' ')[0].Replace("(Clone)", "")).ToArray();
-    }
-}
-
 /// <summary>The rules the main-scene jobs rest on, through the game's own managers as the host joins them.</summary>
 public class MainRuleTests : HostTest
 {
