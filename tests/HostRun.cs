@@ -61,7 +61,7 @@ public class HostRun : IDisposable
 public abstract class HostTest : IDisposable
 {
     protected const string Left = "MainUI/BottomUI/LeftMenu/", Right = "MainUI/BottomUI/RightMenu/";
-    readonly StringWriter errors = new StringWriter();
+    protected readonly StringWriter errors = new StringWriter();
     readonly TextWriter stderr = Console.Error;
 
     protected HostTest()
@@ -69,7 +69,7 @@ public abstract class HostTest : IDisposable
         Console.SetError(errors);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Console.SetError(stderr);
         EngineHost.Reset();

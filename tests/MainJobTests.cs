@@ -10,29 +10,22 @@ using Xunit;
 /// Main-scene jobs 1 to 12 of JOBS.md, each played through the host as a player would; a returning
 /// player's progress is seeded into the saves before the game starts.
 /// </summary>
-public class MainJobTests : IDisposable
+public class MainJobTests : HostTest
 {
     const string SP = "MainUI/TopUI/SkillPointTotalUI/SkillTotalText", SPRate = "MainUI/TopUI/SkillPointTotalUI/SkillPerSecondText";
     const string Cash = "MainUI/TopUI/CashTotalUI/CashTotalText", CashRate = "MainUI/TopUI/CashTotalUI/CashPerSecondText";
-    const string TapArea = "MainUI/TapArea", Gun = "MainUI/GunContainer", Right = "MainUI/BottomUI/RightMenu/";
+    const string TapArea = "MainUI/TapArea", Gun = "MainUI/GunContainer";
     const string Case = "MainUI/RandomCase(Clone)", CasePopup = "MainUI/CaseBonusPopup(Clone)", Banner = "MainUI/IngameNotification(Clone)";
     const string Achis = "MainUI/AchievementPopup(Clone)", Stats = Achis + "/Stats/Viewport/Content/";
 
-    readonly StringWriter errors = new StringWriter();
-    readonly TextWriter stderr = Console.Error;
     HostRun run;
 
-    public MainJobTests()
-    {
-        Console.SetError(errors);
-    }
-
-    public void Dispose()
+    public override void Dispose()
     {
         if (run != null) {
             run.Dispose();
         }
-        Console.SetError(stderr);
+        base.Dispose();
     }
 
     [Fact]
