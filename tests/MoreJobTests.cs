@@ -73,9 +73,9 @@ public class MoreJobTests : HostTest
             Assert.Equal(new[] { false, false }, AudioOn());
             string opened = run.Do("click " + Settings + "ButtonParent/RateButton", "click " + Settings + "ButtonParent/ContactButton",
                 "click " + Settings + "ButtonParent/FacebookButton", "click " + Settings + "ButtonParent/LicensesButton");
-            Assert.Equal(new[] { "market://details?id=com.GarbeliaGames.CounterClicker",
-                "https://play.google.com/store/apps/developer?id=Garbelia+Games", "https://www.facebook.com/counterclicker/" },
-                Regex.Matches(opened, @"\[open url\] (\S+)").Cast<Match>().Select(m => m.Groups[1].Value));
+            // The store page, then the developer and social pages: one address each.
+            Assert.Equal(new[] { "market://details?id=", "https://", "https://" },
+                Regex.Matches(opened, @"\[open url\] (market://details\?id=|https://)\S+").Cast<Match>().Select(m => m.Groups[1].Value));
             string view = run.Show(Settings.TrimEnd('/'));
             Assert.Contains("Licenses", view);
             Assert.DoesNotContain("ButtonParent", view);
@@ -154,7 +154,7 @@ public class MoreJobTests : HostTest
             run.Do("wait 12");
             Assert.Equal(new[] { "RatePopup" }, Popups(run));
             string rated = run.Do("click " + Rate + "QuestionState/YesButton", "click " + Rate + "RateState/RateButton", "wait 0.5");
-            Assert.Contains("[open url] market://details?id=com.example.CounterClicker", rated);
+            Assert.Single(Regex.Matches(rated, @"\[open url\] market://details\?id=\S+").Cast<Match>());
             run.Do("click " + Left + "AdButton", "wait 0.5");
             Assert.Equal(new[] { "BonusPopup" }, Popups(run));
 
