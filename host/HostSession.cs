@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -118,7 +119,7 @@ public class HostSession
     public bool Click(string path, int count = 1)
     {
         for (int i = 0; i < count && !Quit; i++) {
-            GameObject go = path == null ? null : GameObject.Find(path);
+            GameObject go = path == null ? null : Find(path);
             // As Unity's event system does, the click goes to the nearest Button or Toggle at or above the object.
             Component target = null;
             for (Transform t = go == null ? null : go.transform; t != null && target == null; t = t.parent) {
@@ -139,6 +140,53 @@ public class HostSession
         return true;
     }
 
+    /// <summary>
+    /// The active object at path, as GameObject.Find takes it, where a part may end in [N] (1-based):
+    /// the Nth active object of that name, among the children for a part after the first.
+    /// </summary>
+    static GameObject Find(string path)
+    {
+        List<Transform> all = new List<Transform>();
+        foreach (GameObject root in EngineHost.SceneRoots) {
+            AddActive(root.transform, all);
+        }
+        string[] parts = path.TrimStart('/').Split('/');
+        int index;
+        string name = Part(parts[0], out index);
+        foreach (Transform first in all.Where(t => t.name == name).Skip(Math.Max(index - 1, 0)).Take(index > 0 ? 1 : all.Count)) {
+            Transform t = first;
+            for (int i = 1; i < parts.Length && t != null; i++) {
+                string childName = Part(parts[i], out index);
+                t = t.Cast<Transform>().Where(c => c.name == childName && c.gameObject.activeSelf).Skip(Math.Max(index - 1, 0)).FirstOrDefault();
+            }
+            if (t != null) {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    static void AddActive(Transform t, List<Transform> list)
+    {
+        if (t.gameObject.activeSelf) {
+            list.Add(t);
+            foreach (Transform child in t) {
+                AddActive(child, list);
+            }
+        }
+    }
+
+    /// <summary>A path part's name, and its index where it ends in [N] (else 0).</summary>
+    static string Part(string part, out int index)
+    {
+        int open = part.LastIndexOf('[');
+        if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index) && index > 0) {
+            return part.Substring(0, open);
+        }
+        index = 0;
+        return part;
+    }
+
     /// <summary>The active objects below path (the whole scene when null) as an indented tree.</summary>
     public string Show(string path = null)
     {
@@ -148,7 +196,7 @@ public class HostSession
                 Show(root, 0, sb);
             }
         } else {
-            GameObject go = GameObject.Find(path);
+            GameObject go = Find(path);
             if (go == null) {
                 sb.AppendLine("[show] " + path + ": no active object there");
             } else {
@@ -169,8 +217,13 @@ public class HostSession
                 sb.Append(" \"").Append(((Text)c).text).Append('"');
             } else if (c is TMP_Text) {
                 sb.Append(" \"").Append(((TMP_Text)c).text).Append('"');
-            } else if (c is Image && ((Image)c).sprite != null) {
-                sb.Append(" <").Append(((Image)c).sprite.name).Append('>');
+            } else if (c is Image && (((Image)c).sprite != null || !White(((Image)c).color))) {
+                Image image = (Image)c;
+                sb.Append(" <").Append(image.sprite == null ? "" : image.sprite.name);
+                if (!White(image.color)) {
+                    sb.Append(image.sprite == null ? "#" : " #").Append(Hex(image.color.r)).Append(Hex(image.color.g)).Append(Hex(image.color.b));
+                }
+                sb.Append('>');
             } else if (c is Button && (!((Button)c).enabled || !((Button)c).interactable)) {
                 sb.Append(" [off]");
             } else if (c is Toggle) {
@@ -179,9 +232,23 @@ public class HostSession
                 sb.Append(" {").Append(((Slider)c).value.ToString("0.##", CultureInfo.InvariantCulture)).Append('}');
             }
         }
+        if (go.GetComponent<Collider2D>() != null || go.GetComponent<Rigidbody2D>() != null) {
+            Vector3 at = go.transform.position;
+            sb.Append(" @").Append((int)Math.Round(at.x)).Append(',').Append((int)Math.Round(at.y));
+        }
         sb.Append('\n');
         foreach (Transform child in go.transform) {
             Show(child.gameObject, depth + 1, sb);
         }
+    }
+
+    static bool White(Color c)
+    {
+        return c.r >= 1 && c.g >= 1 && c.b >= 1;
+    }
+
+    static string Hex(float channel)
+    {
+        return ((int)Math.Round(Mathf.Clamp01(channel) * 255)).ToString("X2");
     }
 }

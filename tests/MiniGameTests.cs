@@ -95,9 +95,10 @@ public class MiniGameTests
         }
     }
 
-    static bool Blue()
+    /// <summary>The target is blue on the player's screen.</summary>
+    static bool Blue(HostRun run)
     {
-        return GameObject.Find("Canvas/Target").GetComponent<Image>().color == new Color(0, 0, 1, 1);
+        return run.Show("Canvas/Target").Contains("<reflexTarget #0000FF>");
     }
 
     [Fact]
@@ -105,7 +106,7 @@ public class MiniGameTests
     {
         using (HostRun run = Open("ReflexButton")) {
             run.Do(Start);
-            Until(run, Blue, 2.2);
+            Until(run, () => Blue(run), 2.2);
             run.Do("click Canvas/Target");
             Assert.Equal(new[] { "SCORE: 1", "PERFECT!" }, new[] { Text("Canvas/ScoreText"), Text("Canvas/MessageText") });
             run.Do("wait 18.5"); // five targets (at most 1 + 2 + 0.65 s each) go by untapped
@@ -122,11 +123,11 @@ public class MiniGameTests
             run.Do(Start, "wait 1.5", "click Canvas/Target"); // blue comes 2 s after start
             Assert.Equal(new[] { "TOO EARLY!", "LIVES LEFT: 4" }, new[] { Text("Canvas/MessageText"), Text("Canvas/LivesText") });
             run.Do("wait 0.9", "click Canvas/Target");
-            Until(run, Blue, 2.5);
+            Until(run, () => Blue(run), 2.5);
             run.Do("wait 0.7"); // the window is 0.5-0.65 s at score 0
             Assert.Equal(new[] { "TOO LATE!", "LIVES LEFT: 3" }, new[] { Text("Canvas/MessageText"), Text("Canvas/LivesText") });
             run.Do("click Canvas/Target");
-            Until(run, Blue, 3.5);
+            Until(run, () => Blue(run), 3.5);
             run.Do("wait 0.45", "click Canvas/Target");
             Assert.Equal(new[] { "PERFECT!", "SCORE: 1", "LIVES LEFT: 3" },
                 new[] { Text("Canvas/MessageText"), Text("Canvas/ScoreText"), Text("Canvas/LivesText") });
