@@ -146,10 +146,7 @@ public class HostSession
     /// </summary>
     static GameObject Find(string path)
     {
-        List<Transform> all = new List<Transform>();
-        foreach (GameObject root in EngineHost.SceneRoots) {
-            AddActive(root.transform, all);
-        }
+        List<Transform> all = EngineHost.SceneRoots.SelectMany(root => root.GetComponentsInChildren<Transform>()).ToList();
         string[] parts = path.TrimStart('/').Split('/');
         int index;
         string name = Part(parts[0], out index);
@@ -164,16 +161,6 @@ public class HostSession
             }
         }
         return null;
-    }
-
-    static void AddActive(Transform t, List<Transform> list)
-    {
-        if (t.gameObject.activeSelf) {
-            list.Add(t);
-            foreach (Transform child in t) {
-                AddActive(child, list);
-            }
-        }
     }
 
     /// <summary>A path part's name, and its index where it ends in [N] (else 0).</summary>
