@@ -45,8 +45,7 @@ public class DailyMissionManager : MonoBehaviour
     {
         SerializableMissionData data = CounterSerializer.LoadMissionData();
         List<UserMission> missionSave = null;
-        // The pool must be filled before either GenerateMissions call below, which indexes it by
-        // type.
+        // GenerateMissions below fills the pool afresh for each new set of missions.
         InitializeMissionPool();
 
         if (data != null)
@@ -217,6 +216,8 @@ public class DailyMissionManager : MonoBehaviour
     // Generate daily missions
     void GenerateMissions()
     {
+        // A fresh pool each time, so a mission picked again starts with no progress and no reward.
+        InitializeMissionPool();
         List<UserMission> clickMissions = missionPool[TYPE_CLICK];
         // The int overload of Random.Range excludes the upper bound, giving an index from 0 to
         // Count - 1.

@@ -174,6 +174,12 @@ public class QuickShootGameController : MonoBehaviour
         SceneManager.LoadScene("main");
     }
 
+    void OnDestroy()
+    {
+        QuickShootTarget.OnHit -= OnTargetHit;
+        QuickShootTarget.OnMiss -= OnTargetMiss;
+    }
+
     public int Score
     {
         get { return score; }

@@ -23,7 +23,7 @@ public class ReflexGameController : MonoBehaviour
     private int score;
     private int livesLeft = 5;
     private bool targetActive;
-    private bool targetWait;
+    private bool targetWait = true;
     private float targetGenerateTimer = 1;
     private float targetWaitTimer = 1;
     private float targetTapTimer = .3f;

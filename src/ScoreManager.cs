@@ -169,13 +169,15 @@ public class ScoreManager : MonoBehaviour
         double gainedCash = skilledTime * cashPerSecond * cashMultiplier * AppodealManager.instance.GetCashBonusMultiplier();
 
 
-        // Bonus time outlasting the absence is reduced by the elapsed time rather than spent.
+        // Bonus time outlasting the absence is reduced by the elapsed time; a shorter bonus is
+        // used up.
         if (diff <= tempBonusLeftTime)
         {
             AppodealManager.instance.SetRemainingSeconds(tempBonusLeftTime - diff);
         }
         else
         {
+            AppodealManager.instance.SetRemainingSeconds(0);
             gainedSkill += (diff - skilledTime) * skillPerSecond * skillSecondMultiplier;
             gainedCash += (diff - skilledTime) * cashPerSecond * cashMultiplier;
         }

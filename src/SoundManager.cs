@@ -106,6 +106,9 @@ public class SoundManager : MonoBehaviour
      * */
     void StartMusic()
     {
+        // With music off no repeat chain starts; ToggleMusic starts one when music is switched on.
+        if (!MusicOn)
+            return;
         audioSourceMusic.clip = music;
         audioSourceMusic.Play();
         // The first repeat is scheduled 145.4 seconds in; later repeats use a shorter delay

@@ -104,6 +104,7 @@ public class TapManager : MonoBehaviour
         categorizedGuns["Knife"].Sort((g1, g2) => { return g1.Multiplier.CompareTo(g2.Multiplier); });
 
         StatsManager.OnCaseChanged += OnCaseCollected;
+        CalculateUnlockedGunCount();
 
         // get selected guns
         ChangeSelectedGun("Pistol", GetGunById(PlayerPrefs.GetInt("Pistol", 1)), false);
@@ -448,21 +449,19 @@ public class TapManager : MonoBehaviour
 
                 // increase the unlocked gun count and send to server
                 unlockedGunCount++;
-                // The count starts at zero each session and only rises here, so the posted score
-                // counts unlocks seen since this manager started.
+                // The count starts from the guns already unlocked (CalculateUnlockedGunCount in Start).
                 PlayServicesManager.instance.PostUnlockedGunsScore(unlockedGunCount);
 
                 // send analytics event
                 Analytics.CustomEvent("gunUnlocked", new Dictionary<string, object>
                 {
-                    { "id", caseId }
+                    { "id", gun.Id }
                 });
             }
         }
     }
 
     // calculate the total unlocked gun count based on existing case stats
-    // we are not using this to be more efficient
     private void CalculateUnlockedGunCount()
     {
         unlockedGunCount = 0;

@@ -97,7 +97,7 @@ public class TaskManager : MonoBehaviour {
         foreach (KeyValuePair<int, double> timerInfo in startTimes)
         {
             // get current task
-            Task relatedTask = tasks[timerInfo.Key - 1];
+            Task relatedTask = GetTaskById(timerInfo.Key);
 
             // get the time passed in seconds
             int passedTime = System.Convert.ToInt32(currentSeconds - timerInfo.Value);
@@ -270,7 +270,7 @@ public class TaskManager : MonoBehaviour {
         TaskProgressBar progressBar = progressState.transform.Find("ProgressBar").GetComponent<TaskProgressBar>();
         // The capacity is in milliseconds, to match the passedTimeMs values that Update feeds to
         // SetValue.
-        progressBar.SetCapacity(tasks[id-1].Duration * 1000);
+        progressBar.SetCapacity(GetTaskById(id).Duration * 1000);
         progressBar.SetValue(0);
     }
 

@@ -13,7 +13,7 @@ public class TimerManager : MonoBehaviour {
         List<TimerInfo> removeRelated = new List<TimerInfo>();
 
         // process all timers
-        foreach(TimerInfo aTimer in timerList)
+        foreach(TimerInfo aTimer in timerList.ToArray())
         {
             // decrease time
             aTimer.remaining -= Time.deltaTime;

@@ -35,8 +35,11 @@ public class UpgradeManager : MonoBehaviour {
         if(boughtUpgrades != null && boughtUpgrades.Count > 0) {
             foreach (int upId in boughtUpgrades) {
                 // Each saved id is looked up among the upgrades still available, so a repeated id
-                // is only applied once, assuming ids in allUpgrades are unique.
+                // is only applied once, assuming ids in allUpgrades are unique; an id found there
+                // no more is skipped.
                 Upgrade upgradeRef = getUpgradeByIdFromAvailableList(upId);
+                if (upgradeRef == null)
+                    continue;
 
                 availableUpgrades.Remove(upgradeRef);
 

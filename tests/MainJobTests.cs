@@ -4,6 +4,8 @@ using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -92,8 +94,9 @@ public class MainJobTests : HostTest
     [Fact]
     public void Progress_IsRestoredAndTimeAwayIsPaid()
     {
-        // Rank 5 (x2 all) with the cash upgrade bought, away 31 minutes: 12 skill, 24 cash a second.
-        Begin(() => { Score(13000, 0, 1860); CounterSerializer.SaveUpgradeData(new List<int> { 4 }); });
+        // Rank 5 (x2 all) with the cash upgrade bought (its id saved twice counts once), away 31 minutes:
+        // 12 skill, 24 cash a second.
+        Begin(() => { Score(13000, 0, 1860); CounterSerializer.SaveUpgradeData(new List<int> { 4, 4 }); });
         Do("wait 0.5");
         Assert.Equal("+24.000 per second", Text(CashRate));
         Assert.Matches(@"^You have earned 22\.3\d\dK Skill Points and 44\.6\d\dK Cash while you were gone!$", Text("MainUI/OfflineNotifier(Clone)/Message"));
@@ -192,6 +195,17 @@ public class MainJobTests : HostTest
         run = run.Restart(true);
         Do("wait 1.1");
         Assert.Matches(@"^Completed in 00:00:2[78]$", Text(task + "/RunningState/TimeCounter"));
+
+        // The editor's task list in another order: each task keeps its own duration.
+        UnityAction<Scene, Scene> reorder = (from, to) => { if (to.name == "main") ManagerHelper.TaskManager.tasks.Reverse(); };
+        SceneManager.activeSceneChanged += reorder;
+        try {
+            run = run.Restart(true);
+            Do("wait 1.1");
+        } finally {
+            SceneManager.activeSceneChanged -= reorder;
+        }
+        Assert.Matches(@"^Completed in 00:00:2[67]$", Text(task + "[3]/RunningState/TimeCounter"));
     }
 
     [Fact]
@@ -235,6 +249,7 @@ public class MainJobTests : HostTest
             // One case short of a gun for every case type; the USP-S (two of case 1) is unlocked and equipped.
             CounterSerializer.SaveStatsData(0, 0, new Dictionary<int, int> { { 1, 49 }, { 2, 1 }, { 3, 2 }, { 4, 2 }, { 5, 4 }, { 6, 9 }, { 7, 19 } }, 86, 0, 0, 0, 0, 0, 0);
             PlayerPrefs.SetInt("Pistol", 2);
+            PlayerPrefs.SetInt("playerLoggedIn", 1);
             PlayerPrefs.Save();
         });
         Do("wait 0.5");
@@ -259,6 +274,8 @@ public class MainJobTests : HostTest
         Do("click " + Case, "click " + CasePopup + "/NoButton", "wait 0.1");
         Assert.Equal("NEW GUN UNLOCKED!", Text(Banner + "/Title"));
         Assert.StartsWith("Unlocked ", Text(Banner + "/Desc"));
+        // Six guns were unlocked at the start (five defaults and the USP-S): the leaderboard has seven.
+        Assert.Contains("[play games] leaderboard " + GPGSIds.leaderboard_unlocked_guns + ": 7\n", Do("click " + Left + "LeaderboardButton"));
         Do("wait 5");
         Assert.Equal("1", Text(Right + "GunUnlockButton/GunNotif/GunNotifText"));
         Do("click " + Right + "GunUnlockButton", "wait 0.3");

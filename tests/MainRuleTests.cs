@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,12 @@ public class MainRuleTests : HostTest
             run.Do("wait 0.5");
             Assert.Matches(@"You have earned 4\.00\dK Skill Points and 2\.00\dK Cash", run.Show("MainUI/OfflineNotifier(Clone)"));
             Assert.InRange(AppodealManager.instance.GetRemainingSeconds(), 2990f, 3000f);
+
+            // Back after 30 hours: the bonus left is used up on resume as well.
+            run.Do("pause");
+            CounterSerializer.SaveScoreData(300, 0, Utility.GetCurrentTimestamp() - 30 * 3600, 3000);
+            run.Do("resume", "wait 0.5");
+            Assert.True(AppodealManager.instance.GetRemainingSeconds() <= 0);
         }
     }
 
@@ -111,6 +118,15 @@ public class MainRuleTests : HostTest
             run.Do("wait 1.5");
             Assert.DoesNotContain("Seeded", missions());
             Assert.All(ManagerHelper.DailyMissionManager.GetActiveMissions(), m => Assert.Equal(0, m.Progress));
+
+            // Each later UTC day starts afresh, also when the pick repeats a mission used before.
+            FieldInfo saveTime = typeof(DailyMissionManager).GetField("saveTime", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int day = 0; day < 8; day++) {
+                ManagerHelper.DailyMissionManager.GetActiveMissions().ForEach(m => { m.Progress = m.Limit; m.IsRewarded = true; });
+                saveTime.SetValue(ManagerHelper.DailyMissionManager, DateTime.UtcNow.Date.AddDays(-1));
+                run.Do("wait 0.1");
+                Assert.All(ManagerHelper.DailyMissionManager.GetActiveMissions(), m => Assert.False(m.Progress > 0 || m.IsRewarded));
+            }
         }
     }
 

@@ -120,7 +120,9 @@ public class MiniGameTests
     public void ReflexTapBeforeBlueOrAfterTheWindowCostsALifeAndTheSecondAfterIsIgnored()
     {
         using (HostRun run = Open("ReflexButton")) {
-            run.Do(Start, "wait 1.5", "click Canvas/Target"); // blue comes 2 s after start
+            run.Do(Start, "wait 0.5", "click Canvas/Target"); // the first second ignores taps
+            Assert.Equal("LIVES LEFT: 5", Text("Canvas/LivesText"));
+            run.Do("wait 1", "click Canvas/Target"); // blue comes 2 s after start
             Assert.Equal(new[] { "TOO EARLY!", "LIVES LEFT: 4" }, new[] { Text("Canvas/MessageText"), Text("Canvas/LivesText") });
             run.Do("wait 0.9", "click Canvas/Target");
             Until(run, () => Blue(run), 2.5);

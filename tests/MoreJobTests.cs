@@ -88,6 +88,13 @@ public class MoreJobTests : HostTest
             Assert.Contains("SoundToggle [ ]", toggles);
             Assert.Contains("MusicToggle [ ]", toggles);
             Assert.Contains("NotifToggle [on]", toggles);
+
+            // Music switched back on repeats 145.4 s later, with no repeat left from the start with music off.
+            AudioSource music = SoundManager.instance.soundSystem.GetComponents<AudioSource>()[1];
+            run.Do("click " + Settings + "SettingsParent/MusicToggle", "wait 145");
+            Assert.Equal(0f, music.time);
+            run.Do("wait 1.5");
+            Assert.Equal(1.52f, music.time);
         } finally {
             run.Dispose();
         }
