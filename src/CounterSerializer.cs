@@ -133,9 +133,9 @@ public class CounterSerializer {
     /// </summary>
     public static void Save(string fileName, object obj) {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(Application.persistentDataPath + fileName);
-        bf.Serialize(file, obj);
-        file.Close();
+        using (FileStream file = File.Create(Application.persistentDataPath + fileName)) {
+            bf.Serialize(file, obj);
+        }
     }
 
     /// <summary>
@@ -150,13 +150,11 @@ public class CounterSerializer {
             // The binder limits what a save file can make BinaryFormatter build to this game's own
             // types, generic collections and a fixed set of primitive system types.
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            using (FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open)) {
+                object stats = bf.Deserialize(file);
 
-            object stats = bf.Deserialize(file);
-
-            file.Close();
-
-            return stats;
+                return stats;
+            }
         }
         return null;
 

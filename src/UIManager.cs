@@ -59,8 +59,8 @@ public class UIManager : MonoBehaviour {
         // also checked inside OnRankUp.
         if (!voted) {
             RankManager.OnRankUp += OnRankUp;
-            // Polls the queue every 5 seconds so a popup queued during the rank-up animation still
-            // opens once it ends, since closing the animation does not drain the queue itself.
+            // Polls the queue every 5 seconds as well; a closing popup and the end of the rank-up
+            // animation drain it too.
             ManagerHelper.TimerManager.CreateNewTimer(5, CheckQueue, true);
         }
 
@@ -71,8 +71,8 @@ public class UIManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Order matters: activePopup must be null before CheckQueue, otherwise the dequeued popup
-    /// would be queued again.
+    /// Order matters: activePopup must be null before CheckQueue, otherwise the queued popup
+    /// would not open.
     /// </summary>
     private void OnPopupClose() {
         activePopup = null;
@@ -163,7 +163,7 @@ public class UIManager : MonoBehaviour {
     /// Opens at most one queued popup per call; the rest open one by one as each closes.
     /// </summary>
     private void CheckQueue() {
-        if(popupQueue.Count > 0) {
+        if(popupQueue.Count > 0 && activePopup == null && !rankUpAnimActive) {
             OnPopupShow(popupQueue.Dequeue());
 
         }
@@ -191,6 +191,7 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     private void OnRankAnimClose() {
         rankUpAnimActive = false;
+        CheckQueue();
 
         if (ManagerHelper.RankManager.GetCurrentRank() == 2) {
             GameObject tut = Instantiate(featureUnlockPrefab, mainUI);
