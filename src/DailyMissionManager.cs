@@ -45,8 +45,6 @@ public class DailyMissionManager : MonoBehaviour
     {
         SerializableMissionData data = CounterSerializer.LoadMissionData();
         List<UserMission> missionSave = null;
-        // GenerateMissions below fills the pool afresh for each new set of missions.
-        InitializeMissionPool();
 
         if (data != null)
         {
