@@ -66,7 +66,7 @@ public class QuickShootGameController : MonoBehaviour
                 SpawnTarget();
                 // Interval shrinks with score. E.g. score 50: cut 0.2–0.3, so 0.6–0.7 s; from
                 // score 100 on, 0.3–0.5 s.
-                spawnTimer = 0.9f - Random.Range(Mathf.Min(0.4f, (float)score * 0.004f), Mathf.Min(0.6f, (float)score * 0.006f));
+                spawnTimer = 0.9f - Random.Range(Mathf.Min(0.4f, score * 0.004f), Mathf.Min(0.6f, score * 0.006f));
             }
 
             helpTextTimer -= Time.deltaTime;

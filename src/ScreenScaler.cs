@@ -10,7 +10,7 @@ public class ScreenScaler : MonoBehaviour
 	{
 		Resolution resolution = Screen.currentResolution;
 		// The display's width over its height, e.g. 1920/1080 = 1.777 and 720/1280 = 0.5625.
-		float ratio = (float) resolution.width / (float) resolution.height;
+		float ratio = (float) resolution.width / resolution.height;
 
 		// 1920/1080 = 1.777
 		// 720/1280 = .56

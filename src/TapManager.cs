@@ -240,24 +240,24 @@ public class TapManager : MonoBehaviour
         }
 
         // change the active gun by checking the tap threshold
-        if((float)active10s/10f > 6)
+        if(active10s/10f > 6)
         {
             // Six taps per second averaged over the full ten-second window: more than 60 taps
             // still counting down.
             SetActiveGun(5);
         }
-        else if ((float)active8s / 8f > 6)
+        else if (active8s / 8f > 6)
         {
             // More than 48 taps landed within the last eight seconds, six per second on average;
             // checked after the knife tier so the highest tier met wins.
             SetActiveGun(4);
         }
-        else if ((float)active6s / 6f > 4)
+        else if (active6s / 6f > 4)
         {
             // More than 24 taps within the last six seconds, four per second on average.
             SetActiveGun(3);
         }
-        else if ((float)active4s / 4f > 4)
+        else if (active4s / 4f > 4)
         {
             // More than 16 taps within the last four seconds, four per second on average; anything
             // slower falls back to the pistol tier.

@@ -75,7 +75,7 @@ public class UpgradePopup : MonoBehaviour
 
 
         // Step 2: Resize the panel
-        GridLayoutGroup layoutGroup = base.gameObject.GetComponentInChildren<GridLayoutGroup>();
+        GridLayoutGroup layoutGroup = gameObject.GetComponentInChildren<GridLayoutGroup>();
         (layoutGroup.transform as RectTransform).sizeDelta = new Vector2(0, layoutGroup.cellSize.y * upgradesfiltered.Count + layoutGroup.spacing.y * (upgradesfiltered.Count) + layoutGroup.padding.top);
 
 
@@ -93,7 +93,7 @@ public class UpgradePopup : MonoBehaviour
         {
             // SetParent(false) lets the grid lay the panel out. panelDict is keyed by the Upgrade
             // object, so each upgrade needs its own instance.
-            var newPanel = Instantiate(upgradeUI, base.transform.position, base.transform.rotation);
+            var newPanel = Instantiate(upgradeUI, transform.position, transform.rotation);
             newPanel.transform.SetParent(layoutGroup.transform, false);
 
             var upgradeUiFetcher = newPanel.GetComponent<UpgradeUI>();
