@@ -33,7 +33,7 @@ public class Bot : MonoBehaviour
         // The comparison is strict, so skill points exactly equal to the cost do not buy.
         if(ManagerHelper.ScoreManager.GetTotalSkillPoint() > ManagerHelper.UpgradeManager.GetNextUpgrade().Cost)
         {
-            ManagerHelper.UpgradeManager.buyUpdate(ManagerHelper.UpgradeManager.GetNextUpgrade().Id);
+            ManagerHelper.UpgradeManager.buyUpgrade(ManagerHelper.UpgradeManager.GetNextUpgrade().Id);
         }
     }
 

@@ -124,7 +124,7 @@ public class GunUnlockPopup : MonoBehaviour
 
     void SetGunUI(GridLayoutGroup parentGrid, Gun gun)
     {
-        bool needsToShowProgressBar = false;
+        bool isUnlocked = false;
        
         GameObject newUI = Instantiate(gunUnlockUI, parentGrid.transform, false);
         newUI.transform.Find("Title").GetComponent<TextMeshProUGUI>().text = gun.Title;
@@ -140,7 +140,7 @@ public class GunUnlockPopup : MonoBehaviour
         // A gun with no lock info or a case id of 0 counts as unlocked.
         if (lockInfo == null || lockInfo.CaseId == 0)
         {
-            needsToShowProgressBar = true;
+            isUnlocked = true;
             progress.SetActive(false);
         }
         else 
@@ -148,10 +148,10 @@ public class GunUnlockPopup : MonoBehaviour
             var caseProgress = statsManager.GetCaseProgress(lockInfo.CaseId);
             var progressLimit = lockInfo.Limit;
             // A locked gun becomes usable once progress on its case reaches the limit.
-            needsToShowProgressBar = (caseProgress >= progressLimit);
+            isUnlocked = (caseProgress >= progressLimit);
         }        
 
-        if (needsToShowProgressBar)
+        if (isUnlocked)
         {            
             newUI.GetComponent<Button>().enabled = true;
             newUI.GetComponent<Button>().onClick.AddListener(() => { OnUIClick(gun); });

@@ -86,14 +86,14 @@ public class ScoreManager : MonoBehaviour
 
     void OnTap(bool isCrit)
     {
-        double tapInk = GetSkillPerTap();
+        double tapInc = GetSkillPerTap();
         if (isCrit)
         {
             // A critical tap is worth double, e.g. 5 per tap gives 10.
-            tapInk *= 2;
+            tapInc *= 2;
         }
 
-        IncreaseSkillPoint(tapInk);
+        IncreaseSkillPoint(tapInc);
 
     }
 

@@ -121,7 +121,7 @@ public class StatsManager : MonoBehaviour
                 AvailableAchievements.Add(id);
             }
 
-            helperDictionary.Add(id, ach);
+            achievementsById.Add(id, ach);
         }
     }
 
@@ -402,11 +402,11 @@ public class StatsManager : MonoBehaviour
         }
     }
 
-    Dictionary<int, Achievement> helperDictionary = new Dictionary<int, Achievement>();
+    Dictionary<int, Achievement> achievementsById = new Dictionary<int, Achievement>();
     public Achievement GetAchievementById(int id)
     {
         // Throws for an id missing from allAchievements.
-        return helperDictionary[id];
+        return achievementsById[id];
     }
 
     /// <summary>

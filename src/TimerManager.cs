@@ -10,7 +10,7 @@ public class TimerManager : MonoBehaviour {
 	void Update () {
 
         // list that stores timers to be removed
-        List<TimerInfo> removeRelated = new List<TimerInfo>();
+        List<TimerInfo> finishedTimers = new List<TimerInfo>();
 
         // process all timers
         foreach(TimerInfo aTimer in timerList.ToArray())
@@ -28,16 +28,16 @@ public class TimerManager : MonoBehaviour {
                 if(aTimer.repeating)
                     aTimer.remaining = aTimer.duration;
                 else
-                    removeRelated.Add(aTimer);
+                    finishedTimers.Add(aTimer);
             }
         }
 
         // remove all finished timers
-        foreach(TimerInfo attr in removeRelated)
+        foreach(TimerInfo finishedTimer in finishedTimers)
         {
             // Removal waits until after the loop, because changing the list while iterating over
             // it would throw.
-            timerList.Remove(attr);
+            timerList.Remove(finishedTimer);
         }
 	}
 

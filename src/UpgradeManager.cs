@@ -95,7 +95,7 @@ public class UpgradeManager : MonoBehaviour {
     /// <summary>
     /// Cash is spent first; the bonus, bought list and save only happen when SpendCash succeeds.
     /// </summary>
-    public bool buyUpdate(int id) {
+    public bool buyUpgrade(int id) {
 
         Upgrade upg = getUpgradeById(id);
 

@@ -211,9 +211,9 @@ public class UpgradePopup : MonoBehaviour
     {
         // buy the upgrade
         int upgradeId = upgrade.Id;
-        // buyUpdate reports whether the purchase went through. The list is rebuilt and the sound
+        // buyUpgrade reports whether the purchase went through. The list is rebuilt and the sound
         // played only when it did.
-        bool isBought = upgradeManager.buyUpdate(upgradeId);
+        bool isBought = upgradeManager.buyUpgrade(upgradeId);
 
         // Update the UI Only it is succesfully bought
         if (isBought)
