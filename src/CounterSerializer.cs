@@ -151,9 +151,7 @@ public class CounterSerializer {
             // types, generic collections and a fixed set of primitive system types.
             bf.Binder = new SaveDataBinder();
             using (FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open)) {
-                object stats = bf.Deserialize(file);
-
-                return stats;
+                return bf.Deserialize(file);
             }
         }
         return null;

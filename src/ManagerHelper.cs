@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public static class ManagerHelper {
 
-    #region Level 2
-
     /// <summary>
     /// Every access runs GameObject.Find by name, so an object named "ManagerParent" must exist and
     /// be active. Find skips inactive objects, and GetComponent on the null result throws. Nothing
@@ -103,5 +101,4 @@ public static class ManagerHelper {
             return GameObject.Find("IAPManager").GetComponent<IAPManager>();
         }
     }
-    #endregion
 }

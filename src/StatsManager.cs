@@ -420,7 +420,7 @@ public class StatsManager : MonoBehaviour
         RewardedAchievements.Add(id);
         SaveAchievements();
         double cashReward = 2 + achievement.Reward * ManagerHelper.ScoreManager.GetCashPerSecond();
-        ManagerHelper.ScoreManager.AddCash(cashReward); ;
+        ManagerHelper.ScoreManager.AddCash(cashReward);
 
         AddRewardTween(cashReward);
     }
